@@ -8,7 +8,7 @@ using UnityEngine.UI;
 public class Level
 {
     public const int Tasks = 4;
-    public const float Seconds = 300;
+    public const float Seconds = 1200;
     public static readonly string[] ZoneTags = { "Spawn", "Scrap", "Parking", "Airport", "Sea", "Army", "ParkingFood", "Cement", "CementParking", "Wood", "WoodParking" };
 
     public GameManager game;

@@ -2,7 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Fades a full-screen image to black (FadeIn) and back to clear (FadeOut) over the given seconds, a little each Update.
+/// Fades a full-screen image to black (FadeIn) and back to clear (FadeOut) over the given seconds, a little each
+/// Update in unscaled time, so a fade still ends once the game has stopped.
 /// </summary>
 public class Fader : MonoBehaviour {
 
@@ -29,6 +30,6 @@ public class Fader : MonoBehaviour {
     }
 
     void Update () {
-        screen.color = new Color(0, 0, 0, Mathf.MoveTowards(screen.color.a, target, speed * Time.deltaTime));
+        screen.color = new Color(0, 0, 0, Mathf.MoveTowards(screen.color.a, target, speed * Time.unscaledDeltaTime));
     }
 }

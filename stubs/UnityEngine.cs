@@ -90,6 +90,7 @@ namespace UnityEngine
     {
         public static float timeScale = 1f;
         public static float deltaTime => Engine.FixedStep * timeScale;
+        public static float unscaledDeltaTime => Engine.FixedStep;
     }
 
     /// <summary>
