@@ -16,7 +16,7 @@ string line;
 while ((line = Console.ReadLine()) != null)
 {
     var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-    string command = string.Join(" ", words.Take(1)), arg = string.Join(" ", words.Skip(1));
+    string command = words.FirstOrDefault() ?? "", arg = string.Join(" ", words.Skip(1));
     var truck = level.Truck();
     int steps = 1;
     if (truck == null && new[] { "engine", "enter", "leave", "hit" }.Contains(command))
