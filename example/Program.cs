@@ -28,10 +28,10 @@ while ((line = Console.ReadLine()) != null)
     {
         truck.GetComponent<RCC_CarControllerV3>().engineRunning = arg == "on";
     }
-    else if (command == "enter" && level.tagged.TryGetValue(arg, out var zone) && zone.GetComponent<Collider>() != null)
+    else if (command == "enter" && level.tagged.TryGetValue(arg, out var zone) && zone.GetComponent<Collider>() is Collider collider)
     {
         Engine.Exit(truck);
-        Engine.Enter(truck, zone.GetComponent<Collider>());
+        Engine.Enter(truck, collider);
     }
     else if (command == "enter")
     {
