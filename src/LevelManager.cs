@@ -45,7 +45,7 @@ public class LevelManager : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         PlayerStart();
-        Debug.Log("" + SaveData.Instance.f1);
+        Debug.Log(SaveData.Instance.f1);
         // Image.fillAmount clamps to 0..1, so a saved value outside that range is applied clamped.
         fulebar1.fillAmount = SaveData.Instance.f1;
         fulebar2.fillAmount =  SaveData.Instance.f2;

@@ -41,11 +41,11 @@ public class Parking : MonoBehaviour {
     public void OnTriggerEnter(Collider col)
     {
         
-        Debug.Log(""+col.gameObject.tag);
+        Debug.Log(col.gameObject.tag);
         // Spawn zones complete their task on entry, with no hold.
         if (col.gameObject.CompareTag("Spawn"))
         {
-             Debug.Log("" + col.gameObject.tag);
+             Debug.Log(col.gameObject.tag);
             col.gameObject.GetComponent<bl_MiniMapItem>().DestroyItem(true);
             GameManager.Instance.TaskComplete();
             
