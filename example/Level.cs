@@ -47,7 +47,7 @@ public class Level
         m.map = new GameObject("MiniMap");
         m.map.AddComponent<bl_MiniMap>();
         m.spawn = Enumerable.Range(0, 8).Select(i => new GameObject("Spawn" + (i + 1))).ToArray();
-        for (int i = 0; i < 8; i++)
+        for (int i = 0; i < m.spawn.Length; i++)
         {
             m.spawn[i].transform.position = new Vector3(100 * i, 0, 0);
         }
